@@ -1,5 +1,6 @@
 using System;
 using DAL.Database.Db;
+using Infra.Tools.RepositoryPattern;
 
 namespace BLL.Service
 {

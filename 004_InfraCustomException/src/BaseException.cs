@@ -28,7 +28,7 @@ namespace Infra.CustomException {
         /// <summary>
         /// Shared by every exception type; while null, nothing is logged.
         /// </summary>
-        protected static LoggerManager Logger { get; set;}
+        public static LoggerManager Logger { get; set;}
 
         #endregion
 

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Collections.Generic;
 using DAL.Database.Db;
+using Infra.Tools.RepositoryPattern;
 using Infra.Utils.ExpressionTree;
 
 namespace BLL.Service.Basis

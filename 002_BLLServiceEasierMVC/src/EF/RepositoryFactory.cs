@@ -1,5 +1,6 @@
 using DAL.Database.Db;
 using DAL.Database.EasierMVC.DB.EF;
+using Infra.Tools.RepositoryPattern;
 using System;
 
 namespace BLL.Service.EasierMVC.EF

@@ -8,7 +8,7 @@ namespace DAL.Database.EasierMVC.DB.EF {
           /// <summary>
           /// UI will use me for reference sa Db! Ca ez ez!
           /// </summary>
-          public static DbContext Create(Action<string> log) {
+          public static DbContext Create(Action<string> log = null) {
                // Any constructor failure is wrapped in DalException, so callers catch one
                // exception type.
                try {
@@ -22,7 +22,7 @@ namespace DAL.Database.EasierMVC.DB.EF {
           /// <summary>
           /// Secodnf constructor para sa domain to domain communication 
           /// </summary>
-          public static DbContext Create(string connectionstring, Action<string> log) {
+          public static DbContext Create(string connectionstring, Action<string> log = null) {
                // The string may be a connection string or a configuration entry name; DbContext
                // accepts either.
                try {

@@ -1,3 +1,4 @@
+using DAL.Database.EasierMVC.Migrations;
 using Data.Entity.Test;
 using Infra.CustomException;
 using System;
@@ -5,6 +6,13 @@ using System.Data.Entity;
 
 namespace DAL.Database.EasierMVC.DB.EF.Schema {
      public class DatabaseContext: DbContext {
+          /// <summary>
+          /// The first use of each database brings its schema to the model by automatic migration.
+          /// </summary>
+          static DatabaseContext() {
+               System.Data.Entity.Database.SetInitializer(new MigrateDatabaseToLatestVersion<DatabaseContext, Configuration>(true));
+          }
+
           /// <summary>
           /// Uses the configuration entry named DatabaseContext.
           /// </summary>

@@ -62,7 +62,10 @@ namespace Infra.Utils.ExpressionTree
                         exp = Expression.Call(member, _rule[MethodType.StringContain], Expression.Constant(value));
                     }
                     break;
-                // Any other kind, Greater included, builds equality.
+                case MethodType.Greater:
+                    exp = Expression.GreaterThan(member, Expression.Constant(value, member.Type));
+                    break;
+                // Any other kind builds equality.
                 default:
                     exp = Expression.Equal(member, Expression.Constant(value, member.Type));
                     break;
