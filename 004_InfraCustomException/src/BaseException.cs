@@ -54,6 +54,8 @@ namespace Infra.CustomException {
             String result = "";
             if (exception is SqlException) {
                 result = GetMessage(exception as SqlException, culture);
+            } else if (exception != null) {
+                result = GetMessage(exception.InnerException, culture);
             }
 
             return result;

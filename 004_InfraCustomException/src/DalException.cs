@@ -8,12 +8,16 @@ namespace Infra.CustomException {
 	public class DalException : BaseException,IExceptionForShow {
 
 		/// <summary>
-		/// Database errors get two extra log entries: the exception itself and a listing of every
-		/// SqlError.
+		/// Database errors, also those wrapped by a failed save, get two extra log entries: the
+		/// SqlException itself and a listing of every SqlError.
 		/// </summary>
 		public DalException(Exception exception) : base(exception) {
-			if (exception is SqlException && Logger != null) {
-				SqlException sqlException = InnerException as SqlException;
+			Exception cause = exception;
+			while (cause != null && !(cause is SqlException)) {
+				cause = cause.InnerException;
+			}
+			if (cause != null && Logger != null) {
+				SqlException sqlException = cause as SqlException;
 
 				StringBuilder errorMessages = new StringBuilder();
 				errorMessages.Append("******************************************************************* Data Access Layer Error ***********************************************************");
@@ -44,8 +48,8 @@ namespace Infra.CustomException {
 		}
 
 		/// <summary>
-		/// A non-empty key is looked up in DalResource; otherwise the text comes from the SQL error
-		/// number, empty for non-SQL errors.
+		/// A non-empty key is looked up in DalResource; otherwise the text comes from the number of
+		/// the SQL error, itself or wrapped by a failed save, empty for non-SQL errors.
 		/// </summary>
 		public string GetMessage(CultureInfo culture) {
 			String result = "";
