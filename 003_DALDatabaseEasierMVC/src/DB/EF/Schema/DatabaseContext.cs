@@ -34,7 +34,7 @@ namespace DAL.Database.EasierMVC.DB.EF.Schema {
           private DbSet<Country> _country;
 
           public DbSet<Person> Person { get=> _person; set=>_person=value; }
-          public DbSet <Country> Coutnry { get => _country; set => _country = value; }
+          public DbSet <Country> Country { get => _country; set => _country = value; }
 
           /// <summary>
           /// Save failures, including validation and concurrency errors, surface as DalException
