@@ -21,8 +21,7 @@ namespace BLL.Service.Basis
         /// </summary>
         public override T Insert(T entity)
         {
-            var t = _repository.Insert(entity);
-            return t;
+            return _repository.Insert(entity);
         }
 
         public override void Delete(T entity)
@@ -46,15 +45,13 @@ namespace BLL.Service.Basis
 
         public override T InsertIfNotExist(T entity)
         {
-            var t = _repository.InsertIfNotExist(entity);
-            return t;
+            return _repository.InsertIfNotExist(entity);
         }
 
         public override T InsertIfNotExist(Expression<Func<T, bool>> predicate, T entity)
         {
-            var t = _repository
+            return _repository
                 .InsertIfNotExist(predicate, entity);
-            return t;
         }
 
         public override T InsertOrUpdate(Expression<Func<T, bool>> predicate, T entity, Action<T> action)

@@ -33,7 +33,7 @@ namespace Infra.Utils.ExpressionTree
             var result = true;
             if (value != null)
             {
-                var type = Type.GetType(value.GetType().FullName);
+                var type = value.GetType();
                 // Only a value differing from its type's zero or empty entry counts as filled in.
                 // For example, int 5 becomes a condition, while 0 and "" do not.
                 if (_dic.Any(a => a.Item1 == type && !a.Item2.Equals(value)))

@@ -17,7 +17,7 @@ namespace Infra.Utils.ExpressionTree
         static QueryGenerator()
         {
             _rule = new Dictionary<MethodType, MethodInfo>();
-            _rule.Add(MethodType.StringContain, Type.GetType("System.String").GetMethod("Contains", new[] { typeof(String) }));
+            _rule.Add(MethodType.StringContain, typeof(String).GetMethod("Contains", new[] { typeof(String) }));
 
         }
 
