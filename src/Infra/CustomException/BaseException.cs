@@ -50,12 +50,22 @@ namespace Infra.CustomException {
 			_message = message;
         }
 
+        /// <summary>
+        /// The exception itself when it is a SqlException, else the first SqlException among its
+        /// inner exceptions, as a failed save wraps it; null when there is none.
+        /// </summary>
+        protected static SqlException FindSqlException(Exception exception) {
+            while (exception != null && !(exception is SqlException)) {
+                exception = exception.InnerException;
+            }
+            return exception as SqlException;
+        }
+
         public String GetMessage(Exception exception, CultureInfo culture) {
             String result = "";
-            if (exception is SqlException) {
-                result = GetMessage(exception as SqlException, culture);
-            } else if (exception != null) {
-                result = GetMessage(exception.InnerException, culture);
+            SqlException sqlException = FindSqlException(exception);
+            if (sqlException != null) {
+                result = GetMessage(sqlException, culture);
             }
 
             return result;

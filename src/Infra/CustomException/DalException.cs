@@ -12,12 +12,8 @@ namespace Infra.CustomException {
 		/// SqlException itself and a listing of every SqlError.
 		/// </summary>
 		public DalException(Exception exception) : base(exception) {
-			Exception cause = exception;
-			while (cause != null && !(cause is SqlException)) {
-				cause = cause.InnerException;
-			}
-			if (cause != null && Logger != null) {
-				SqlException sqlException = cause as SqlException;
+			SqlException sqlException = FindSqlException(exception);
+			if (sqlException != null && Logger != null) {
 
 				StringBuilder errorMessages = new StringBuilder();
 				errorMessages.Append("******************************************************************* Data Access Layer Error ***********************************************************");
